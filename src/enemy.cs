@@ -136,7 +136,7 @@ public class enemy : MonoBehaviour {
 		Destroy (gameObject);
 	}
 	void scaleCheck(){
-		float scaleTemp = 1 + zombieCountTemp / 10;
+		float scaleTemp = 1 + zombieCountTemp / 10f;
 		transform.localScale = new Vector3 (scaleTemp, scaleTemp, scaleTemp);
 	}
 	private GameObject nameObj;

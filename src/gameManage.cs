@@ -34,6 +34,20 @@ public class gameManage : MonoBehaviour {
 	private int coinCount;
 	public int tutorial;
 	void countCheck(){
+		//enemy
+		enemyCountLevel = new int[11];
+		enemyCountLevel[0] = 1;
+		enemyCountLevel[1] = 1;
+		enemyCountLevel[2] = 1;
+		enemyCountLevel[3] = 2;
+		enemyCountLevel[4] = 2;
+		enemyCountLevel[5] = 2;
+		enemyCountLevel[6] = 3;
+		enemyCountLevel[7] = 3;
+		enemyCountLevel[8] = 3;
+		enemyCountLevel[9] = 4;
+		enemyCountLevel[10] = 4;
+
 		//reward
 		rewardLevel = new int[31];
 		rewardLevel[0] = 0;
