@@ -379,7 +379,7 @@ namespace UnityEngine {
 
 namespace UnityEngine.UI {
 	public class Text : Component {
-		public string text;
+		public string text = "";
 	}
 }
 
