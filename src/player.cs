@@ -14,7 +14,7 @@ public class player : MonoBehaviour {
 		beginDO = true;
 	}
 	public void addZombie () {
-		zombie zombieScript = (Instantiate (zombieObj [Random.Range (0, zombieObj.Length)], transform.position, Quaternion.identity) as GameObject).GetComponent<zombie> ();
+		zombie zombieScript = (Instantiate (zombieObj [Random.Range (0, zombieObj.Length)], transform.position + new Vector3 (Random.Range (-2f, 2f), 0, Random.Range (-2f, 2f)), Quaternion.identity) as GameObject).GetComponent<zombie> ();
 		zombieScript.target = transform;
 		zombieScript.isPlayer = true;
 		zombieScript.zombieObj = zombieObj;

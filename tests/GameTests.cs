@@ -48,6 +48,8 @@ public class GameTests {
 		enemy e = Enemies.Single ();
 		Assert.Equal (2, HordeOf (e));
 		Assert.All (Zombies (false), z => Assert.Same (e.zombieColor, z.body.material.mainTexture));
+		name label = Engine.objects.Select (o => o.GetComponent<name> ()).Single (l => l && l.gameObject.activeSelf);
+		Assert.Equal ((e.nameText, e.transform.position + new Vector3 (0, 3, 0)), (label.GetComponent<UnityEngine.UI.Text> ().text, label.transform.position));
 		Transform p = Manage.playerScript.transform;
 		p.position = e.transform.position + new Vector3 (10, 0, 0);
 		Scene.Run (3);
