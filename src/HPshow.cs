@@ -6,7 +6,7 @@ public class HPshow : MonoBehaviour {
 	public bool isPlayer;
 	[HideInInspector]
 	public float HP = 100f;
-	private float HPAll;
+	private float HPAll = 100f;
 	private bool bloodPlayDO;
 	private GameObject cameraOBJ;
 	public Texture2D blood_red;
@@ -18,7 +18,7 @@ public class HPshow : MonoBehaviour {
 	}
 	IEnumerator waitHP(){
 		yield return new WaitForSeconds (0.1F);
-		HPAll = HP;
+		HPAll = Mathf.Max (HPAll, HP);
 	}
 	public void hit(float HPdown){
 		HP = HP - HPdown;

@@ -372,6 +372,7 @@ public class gameManage : MonoBehaviour {
 		playTis.SetActive (false);
 	}
 	public void btnRestart(){
+		Time.timeScale = 1;
 		SceneManager.LoadScene("game");
 	}
 	public void btnPause(){

@@ -17,11 +17,10 @@ public class zombie : MonoBehaviour {
 	public float damage;
 	private float timeTemp_attack;
 	private HPshow HPScript;
-	private float HPAll;
+	private float HPAll = 100f;
 	void Start () {
 		HPScript = GetComponent<HPshow> ();
 		HPScript.isPlayer = isPlayer;
-		HPAll = HPScript.HP;
 	}
 	void Update () {
 		if (HPScript.HP <= 0) {

@@ -182,7 +182,7 @@ public class GameTests {
 		first.btnRestart ();
 		Scene.Run (0.02f);
 		Assert.False (first);
-		Assert.Equal (0, Time.timeScale);
+		Assert.Equal (1, Time.timeScale);
 		Manage.btnNext ();
 		Scene.Run (0.02f);
 		Assert.Equal ("game", Engine.scene);

@@ -293,6 +293,7 @@ namespace UnityEngine {
 	public static class Mathf {
 		public const float Infinity = float.PositiveInfinity;
 		public static int FloorToInt (float f) => (int)Math.Floor (f);
+		public static float Max (float a, float b) => Math.Max (a, b);
 	}
 
 	public static class Random {
