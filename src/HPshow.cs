@@ -41,8 +41,8 @@ public class HPshow : MonoBehaviour {
 	}
 	void OnGUI () {
 		if (bloodPlayDO) {
-			Vector3 wordPos = new Vector3 ( transform.position.x, transform.position.y + 2.0F, transform.position.z );
-			Vector2 guiPos = cameraOBJ.GetComponent<Camera>().WorldToScreenPoint ( wordPos );
+			Vector3 worldPos = new Vector3 ( transform.position.x, transform.position.y + 2.0F, transform.position.z );
+			Vector2 guiPos = cameraOBJ.GetComponent<Camera>().WorldToScreenPoint ( worldPos );
 			guiPos = new Vector2( guiPos.x, Screen.height - guiPos.y );
 			float blood_redwidth = Screen.width * HPAll / 2 / 1280 * 1f;
 			float blood_redheight = blood_redwidth / 10;

@@ -70,13 +70,13 @@ public class enemy : MonoBehaviour {
 						fireDO = true;
 						StartCoroutine (waitFireOver (7));
 						break;
-					} else if (FindClosester ("people")) {
-						target = FindClosester ("people").transform;
+					} else if (FindClosest ("people")) {
+						target = FindClosest ("people").transform;
 						fireDO = true;
 						StartCoroutine (waitFireOver (6));
 						break;
-					} else if (FindClosester ("Player")) {
-						target = FindClosester ("Player").transform;
+					} else if (FindClosest ("Player")) {
+						target = FindClosest ("Player").transform;
 						fireDO = true;
 						StartCoroutine (waitFireOver (7));
 						break;
@@ -97,7 +97,7 @@ public class enemy : MonoBehaviour {
 		timeTemp_check = Time.time + checkCD + Random.Range(-checkCD/2,checkCD/2);
 	}
 	private GameObject closest;
-	public GameObject FindClosester(string str){
+	public GameObject FindClosest(string str){
 		GameObject[] gos;
 		gos = GameObject.FindGameObjectsWithTag(str);  
 		closest = null;
